@@ -1,0 +1,10 @@
+using System;
+
+namespace libPersonal;
+
+public class ValueChangedEventArgs : EventArgs
+{
+    public ValueChangedEventArgs()
+    {
+    }
+}
