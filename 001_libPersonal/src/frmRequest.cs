@@ -724,7 +724,7 @@ namespace libPersonal
                 // Parsing throws on a malformed encoding, so nothing is imported in that case.
                 X509Certificate2 cc = new X509Certificate2(cert);
 
-                if (CertificateManager.importCert(cc, Languages.german, myCard, keyinfo.Aid, keyinfo.CertificateFile, keyinfo.PublicKeyFile, keyinfo.CertificateRecord, keyinfo.CertDeletable, keyinfo))
+                if (CertificateManager.importCert(cc, Languages.German, myCard, keyinfo.Aid, keyinfo.CertificateFile, keyinfo.PublicKeyFile, keyinfo.CertificateRecord, keyinfo.CertDeletable, keyinfo))
                 {
                     this.DialogResult = DialogResult.OK;
                 }
