@@ -1,0 +1,50 @@
+using System.Linq;
+using System.Xml;
+using a;
+
+namespace Explorer
+{
+    /// <summary>
+    /// The opened card's summary and records as XML.
+    /// </summary>
+    public class XmlExporter
+    {
+        private readonly Document document;
+
+        public XmlExporter(Document document)
+        {
+            this.document = document;
+        }
+
+        /// <summary>
+        /// Builds the element of the given name in the document and returns it.
+        /// </summary>
+        public XmlNode B(string name, XmlDocument doc)
+        {
+            XmlElement root = doc.CreateElement(name);
+            doc.AppendChild(root);
+            Add(root, "Reader", document.e());
+            Add(root, "ATR", document.E());
+            Add(root, "Name", document.P());
+            Add(root, "Serial", document.N());
+            Add(root, "Version", document.O() + "." + document.o());
+            Add(root, "FreeMemory", document.m().ToString());
+            Add(root, "TotalMemory", document.M().ToString());
+            XmlElement records = doc.CreateElement("Applications");
+            foreach (an record in document.D().Concat(document.l()))
+            {
+                Add(records, "Application", string.Empty).SetAttribute("AID", record.AID);
+            }
+            root.AppendChild(records);
+            return root;
+        }
+
+        private static XmlElement Add(XmlElement parent, string name, string value)
+        {
+            XmlElement element = parent.OwnerDocument.CreateElement(name);
+            element.InnerText = value;
+            parent.AppendChild(element);
+            return element;
+        }
+    }
+}
