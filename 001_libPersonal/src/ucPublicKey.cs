@@ -15,11 +15,12 @@ namespace libPersonal
         {
             gpTitle.Text = "Public Key";
             gpTitle.Dock = DockStyle.Fill;
+            tbKey.Font = new Font(FontFamily.GenericMonospace, 8F);
             tbKey.Multiline = true;
             tbKey.ReadOnly = true;
             tbKey.ScrollBars = ScrollBars.Vertical;
-            tbKey.Font = new Font(FontFamily.GenericMonospace, 8F);
-            tbKey.Dock = DockStyle.Fill;
+            tbKey.SetBounds(6, 18, 468, 96);
+            tbKey.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             gpTitle.Controls.Add(tbKey);
             Controls.Add(gpTitle);
             Size = new Size(480, 120);
