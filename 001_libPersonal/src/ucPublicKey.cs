@@ -20,7 +20,6 @@ namespace libPersonal
             tbKey.ReadOnly = true;
             tbKey.ScrollBars = ScrollBars.Vertical;
             tbKey.SetBounds(6, 18, 468, 96);
-            tbKey.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             gpTitle.Controls.Add(tbKey);
             Controls.Add(gpTitle);
             Size = new Size(480, 120);
