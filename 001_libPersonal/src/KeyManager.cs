@@ -15,23 +15,28 @@ namespace libPersonal
         /// </summary>
         public static byte[] getPublicKeyData(SmartCard card, KeyInfo key, bool bRequired)
         {
+            CardResponse r = readFile(card, key.Aid, key.PublicKeyFile);
+            if (r.Success && r.Response.Length > 0)
+            {
+                return r.Response;
+            }
+            if (bRequired)
+            {
+                throw new Exception("Public key not found on the card: " + r.SW.ToString("X4"));
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Reads a file of an application on the card, in one transaction.
+        /// </summary>
+        internal static CardResponse readFile(SmartCard card, string aid, string fid)
+        {
             card.BeginTransaction();
             try
             {
-                CardResponse r = card.SelectApplicationbyAppID(key.Aid);
-                if (r.Success)
-                {
-                    r = card.ReadFile(key.PublicKeyFile);
-                }
-                if (r.Success && r.Response.Length > 0)
-                {
-                    return r.Response;
-                }
-                if (bRequired)
-                {
-                    throw new Exception("Public key not found on the card: " + r.SW.ToString("X4"));
-                }
-                return null;
+                CardResponse r = card.SelectApplicationbyAppID(aid);
+                return r.Success ? card.ReadFile(fid) : r;
             }
             finally
             {

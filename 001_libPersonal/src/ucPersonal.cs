@@ -84,20 +84,8 @@ namespace libPersonal
 
         private X509Certificate2 readCertificate(KeyInfo k)
         {
-            card.BeginTransaction();
-            try
-            {
-                CardResponse r = card.SelectApplicationbyAppID(k.Aid);
-                if (r.Success)
-                {
-                    r = card.ReadFile(k.CertificateFile);
-                }
-                return r.Success && r.Response.Length > 0 ? new X509Certificate2(r.Response) : null;
-            }
-            finally
-            {
-                card.EndTransaction();
-            }
+            CardResponse r = KeyManager.readFile(card, k.Aid, k.CertificateFile);
+            return r.Success && r.Response.Length > 0 ? new X509Certificate2(r.Response) : null;
         }
 
         private void updateButtons()
