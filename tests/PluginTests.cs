@@ -80,7 +80,8 @@ namespace Tests
         public void CsrForTheEcSlotIsDerThatOpensslVerifies()
         {
             string file = Path.GetTempFileName() + ".csr";
-            Request(OpenView(), 1, true, "EC User", f =>
+            // On the sample card this name's signature has an r that starts with a 0x00 byte.
+            Request(OpenView(), 1, true, "EC User 66", f =>
             {
                 f.Field<RadioButton>("rbDER").Checked = true;
                 Modal.SaveAs(file);
@@ -88,7 +89,7 @@ namespace Tests
             string text = Openssl("req -inform DER -in " + file + " -verify -noout -text");
             Assert.Contains("verify OK", text);
             Assert.Contains("ecdsa-with-SHA256", text);
-            Assert.Contains("CN = EC User", text);
+            Assert.Contains("CN = EC User 66", text);
             Assert.True(Holds(File.ReadAllBytes(file), SlotKey(1)));
         }
 

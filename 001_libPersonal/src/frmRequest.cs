@@ -624,22 +624,26 @@ namespace libPersonal
 
                 List<byte> r1List = new List<byte>();
                 List<byte> s1List = new List<byte>();
+                byte[] rHalf = r.Response.Take(32).SkipWhile(b => b == 0x00).ToArray();
+                byte[] sHalf = r.Response.Skip(32).SkipWhile(b => b == 0x00).ToArray();
 
-                // DER INTEGERs are signed. A half whose top bit is set needs a leading 0x00 to
-                // stay positive. Example: r starting 0x9A becomes the 33-byte integer 00 9A ...
-                if ((r.Response[0] & 0x80) != 0)
+                // DER INTEGERs are minimal and signed. A half first loses its leading zero bytes;
+                // if its top bit is then set, it needs a leading 0x00 to stay positive.
+                // Example: r starting 0x9A becomes the 33-byte integer 00 9A ..., r starting
+                // 00 62 becomes the 31-byte integer 62 ...
+                if ((rHalf[0] & 0x80) != 0)
                 {
                     r1List.Add(0x00);
                 }
 
-                r1List.AddRange(r.Response.Take(32).ToArray());
+                r1List.AddRange(rHalf);
 
-                if ((r.Response[32] & 0x80) != 0)
+                if ((sHalf[0] & 0x80) != 0)
                 {
                     s1List.Add(0x00);
                 }
 
-                s1List.AddRange(r.Response.Skip(32).ToArray());
+                s1List.AddRange(sHalf);
 
                 return new asn1Sequence(new asn1Integer(r1List.ToArray()), new asn1Integer(s1List.ToArray())).asArray;
             }
