@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using libPersonal;
@@ -98,7 +99,13 @@ namespace Tests
         {
             ucPersonal view = OpenView();
             List<string> message = new List<string>();
-            Request(view, 0, false, "Self Signed", f => Modal.Answer(DialogResult.OK, message));
+            Request(view, 0, false, "Self Signed", f =>
+            {
+                // An earlier attempt that went no further must not leave its extensions behind.
+                typeof(frmRequest).GetMethod("generateCertificate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { false });
+                Modal.Answer(DialogResult.OK, message);
+            });
+            Assert.False(File.Exists(@"C:\Temp\CertErr.crt"));
             Assert.Contains(new mlPersonal(Languages.German).get("CertImportSuccess"), message);
             ListViewItem rsa = view.Field<ListView>("lvKeys").Items[0];
             Assert.Contains("CN=Self Signed", rsa.SubItems[1].Text);
@@ -108,6 +115,7 @@ namespace Tests
             SmartCard card = new SmartCard(Cards.Personal);
             card.SelectApplicationbyAppID(card.KeySlots[0].Aid);
             X509Certificate2 stored = new X509Certificate2(card.ReadFile(card.KeySlots[0].CertificateFile).Response);
+            Assert.Equal(2, stored.Extensions.Count);
             Assert.Equal(SlotKey(0), stored.GetPublicKey());
             string pem = Path.GetTempFileName();
             File.WriteAllText(pem, "-----BEGIN CERTIFICATE-----\n" + Convert.ToBase64String(stored.RawData) + "\n-----END CERTIFICATE-----\n");

@@ -472,7 +472,10 @@ namespace libPersonal
                 TemplateAttributes.Add(myExtendedKeyUsageControl.asASN1);
             }
 
-            ReqAttributes.AddRange(TemplateAttributes.ToArray());
+            // Works on a copy, so repeated Generate clicks do not add the usage extensions to the
+            // configured attributes more than once.
+            List<asn1> extensions = new List<asn1>(ReqAttributes);
+            extensions.AddRange(TemplateAttributes.ToArray());
 
             // Self-signed: subject is used as both issuer and subject. The signature algorithm
             // here must equal the outer one in cert. Extensions go under [3].
@@ -483,7 +486,7 @@ namespace libPersonal
                                                    validity,
                                                    subject,
                                                     subjectPKInfo,
-                                                   new asn1Choice(0x03, new asn1Sequence(ReqAttributes.ToArray()))
+                                                   new asn1Choice(0x03, new asn1Sequence(extensions.ToArray()))
                                                    );
 
             asn1Sequence cert = new asn1Sequence(tbsCert,
@@ -724,9 +727,18 @@ namespace libPersonal
             else
             {
                 byte[] cert = generateCertificate(isECCKey);
-                System.IO.File.WriteAllBytes(@"C:\Temp\CertErr.crt", cert);
-                // Parsing throws on a malformed encoding, so nothing is imported in that case.
-                X509Certificate2 cc = new X509Certificate2(cert);
+                // Parsing throws on a malformed encoding, so nothing is imported in that case. The
+                // rejected encoding is then kept as CertErr.crt in the temp folder.
+                X509Certificate2 cc;
+                try
+                {
+                    cc = new X509Certificate2(cert);
+                }
+                catch
+                {
+                    System.IO.File.WriteAllBytes(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "CertErr.crt"), cert);
+                    throw;
+                }
 
                 if (CertificateManager.importCert(cc, Languages.German, myCard, keyinfo.Aid, keyinfo.CertificateFile, keyinfo.PublicKeyFile, keyinfo.CertificateRecord, keyinfo.CertDeletable, keyinfo))
                 {

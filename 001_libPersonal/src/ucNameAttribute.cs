@@ -34,7 +34,7 @@ namespace libPersonal
             mandatory = bMandatory;
             oid = sOID;
 
-            ToolTip myTip = new ToolTip();
+            ToolTip myTip = new ToolTip( components ?? ( components = new System.ComponentModel.Container() ) );
             myTip.ToolTipIcon = ToolTipIcon.Info;
             myTip.IsBalloon = true;
             myTip.ShowAlways = true;
