@@ -184,6 +184,14 @@ namespace Tests
             Assert.Equal("Personalisierung", node.Name);
             Assert.Empty(node.Nodes);
             Assert.Equal(new mlPersonal(libSmartCard.UI.Languages.German).get("pInactive"), node.ToolTipText);
+
+            // Switched on again while the card is open, the plug-in still refuses it and keeps its
+            // inactive node.
+            Click("pluginsMenuItem");
+            RecordGridControl grid = (RecordGridControl)Panel;
+            grid.Field<DataGridView>("dataGridView").Rows[0].Selected = true;
+            grid.Field<ToolStripButton>("activateToolStripButton").PerformClick();
+            Assert.Same(node, Root.Nodes.Cast<TreeNode>().Single());
         }
 
         [Fact]

@@ -177,16 +177,21 @@ namespace Explorer
                         string str = args.FI.Get(Strings.StringTable.GetText24());
                         string str2 = args.FI.Get(Strings.StringTable.GetText25());
                         // The node is reinserted at the index it was removed from, so the tree
-                        // order does not change. If plugin.A returns false, the node is not put
-                        // back.
+                        // order does not change. If plugin.A returns false, the plugin's inactive
+                        // node plugin.g() takes its place; without a plugin the node is put back.
                         if (this.rootNode.Nodes.IndexOfKey(str) >= 0)
                         {
                             int index = this.rootNode.Nodes.IndexOfKey(str);
+                            TreeNode removed = this.rootNode.Nodes[index];
                             this.rootNode.Nodes.RemoveAt(index);
                             IPlugin plugin = this.pluginManager.FindPlugin(str);
                             if ((plugin != null) && plugin.A(this.document, this.settings))
                             {
                                 this.rootNode.Nodes.Insert(index, plugin.H());
+                            }
+                            else
+                            {
+                                this.rootNode.Nodes.Insert(index, plugin != null ? plugin.g() : removed);
                             }
                             this.treeView.SelectedNode = this.rootNode.Nodes[str];
                             if (this.rootNode.Nodes[str].Nodes[str2] != null)
@@ -206,8 +211,9 @@ namespace Explorer
                             IPlugin plugin = this.pluginManager.FindPlugin(name);
                             int position = this.rootNode.Nodes.IndexOfKey(name);
                             // A node that is the same reference as plugin.g() is refreshed only if
-                            // the plugin is enabled. Any other node is swapped back to plugin.g()
-                            // once the plugin is disabled.
+                            // the plugin is enabled, and stays if the plugin refuses the document.
+                            // Any other node is swapped back to plugin.g() once the plugin is
+                            // disabled.
                             if (plugin.g() == this.rootNode.Nodes[position])
                             {
                                 if (this.pluginManager.IsPluginEnabled(plugin))
@@ -216,6 +222,10 @@ namespace Explorer
                                     if (plugin.A(this.document, this.settings))
                                     {
                                         this.rootNode.Nodes.Insert(position, plugin.H());
+                                    }
+                                    else
+                                    {
+                                        this.rootNode.Nodes.Insert(position, plugin.g());
                                     }
                                 }
                             }
@@ -406,7 +416,10 @@ namespace Explorer
             this.labels.A(state);
             // Plugins are told about the new language before the menus and controls are relabelled
             // in ApplyLanguage.
-            this.pluginManager.BroadcastStatus(state);
+            if (this.pluginManager != null)
+            {
+                this.pluginManager.BroadcastStatus(state);
+            }
             if (state == HostState.English)
             {
                 this.russianMenuItem.Checked = false;
