@@ -52,6 +52,18 @@ namespace Tests
             Assert.Equal(Cards.ZCard, Root.Text);
             Assert.Equal(new[] { "Text28=Virtual Reader 2", "Text29=3B 8F 80 01 80 4F 0C A0 00 00 03 06 03 00 01 00 00 00 00 6A", "Text30=ZCard 4.0",
                                  "Text31=4000123456", "Text35=2Text190" }, SummaryRows());
+
+            // A card whose version cannot be read is closed again, and the error is shown.
+            File.WriteAllText(Path.Combine(CardFolder, "reader3.xml"), File.ReadAllText(Path.Combine(CardFolder, "reader2.xml")).Replace(Cards.ZCard, "Virtual Reader 3").Replace("major=\"2\"", "major=\"2.0\""));
+            Settle(() => ((ToolStripComboBox)Get<MenuStrip>("menuStrip").Items[1]).Items.Count == 3);
+            List<string> message = new List<string>();
+            Modal.Answer(DialogResult.OK, message);
+            Choose("Virtual Reader 3");
+            Assert.Contains("Text23", message);
+            Assert.Equal("Text52", Root.Text);
+            Assert.Empty(Root.Nodes);
+            Assert.False(Get<ToolStripMenuItem>("exportMenuItem").Enabled);
+            Assert.Null(Get<Document>("document"));
         }
 
         [Fact]

@@ -622,11 +622,12 @@ namespace Explorer
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception exception)
             {
-                // On any failure the document is dropped. Nodes already added by earlier plugins
-                // stay in the tree.
-                this.document = null;
+                // On any failure the half-opened document is closed, which also clears the tree
+                // and the path, and the error is shown on the UI thread.
+                this.OnDocumentClosed(this, new NameChangedArgs(this.documentPath));
+                this.Invoke(new MethodInvoker(() => System.Windows.Forms.MessageBox.Show(exception.Message, Strings.StringTable.GetText23(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand)));
             }
         }
 
@@ -792,8 +793,12 @@ namespace Explorer
         {
             try
             {
-                // A new grid is created on every click. It reuses OnPanelChanged so it can open
-                // its own editors in the right panel.
+                // A new grid is created on every click, and the previous one is disposed. It
+                // reuses OnPanelChanged so it can open its own editors in the right panel.
+                if (this.recordGrid != null)
+                {
+                    this.recordGrid.Dispose();
+                }
                 this.recordGrid = new RecordGridControl(this.pluginManager, this.settings, new LabelTable(this.labels.a()));
                 this.recordGrid.AddOpenRequested(new EventHandler<EditorEventArgs>(this.OnPanelChanged));
                 // Clearing the tree selection lets the root be selected again later and raise

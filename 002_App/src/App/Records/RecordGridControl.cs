@@ -116,7 +116,7 @@ namespace App.Records
             hrefColumn.HeaderText = et.A(Strings.StringTable.GetText414());
             activateToolStripButton.Text = et.A(Strings.StringTable.GetText417());
             deactivateToolStripButton.Text = et.A(Strings.StringTable.GetText418());
-            editToolStripButton.Text = et.A(Strings.StringTable.GetText414());
+            editToolStripButton.Text = et.A(Strings.StringTable.GetText415());
             // Reloading here refreshes the rows after the culture change, so the grid is filled
             // again on every call.
             this.LoadItems();
