@@ -127,10 +127,10 @@ namespace Tests
             Click("shortViewMenuItem");
             Assert.True(shortView.Checked);
             Assert.False(full.Checked);
-            Assert.False(Get<FolderSettings>("settings").E());
+            Assert.False(Get<FolderSettings>("settings").IsFullView());
             Click("fullViewMenuItem");
             Assert.False(shortView.Checked);
-            Assert.True(Get<FolderSettings>("settings").E());
+            Assert.True(Get<FolderSettings>("settings").IsFullView());
         }
 
         [Fact]

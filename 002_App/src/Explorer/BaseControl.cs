@@ -27,7 +27,7 @@ namespace Explorer
         public virtual void ApplyCulture(HostState state)
         {
             et.A(state);
-            W.A(state);
+            UICulture.Set(state);
         }
     }
 }

@@ -73,15 +73,15 @@ namespace Explorer
         }
 
         /// <summary>The card's applications.</summary>
-        public an[] D()
+        public ApplicationRecord[] D()
         {
-            return Applications.Select(aid => new an(aid)).ToArray();
+            return Applications.Select(aid => new ApplicationRecord(aid)).ToArray();
         }
 
         /// <summary>Applications named by key slots that the application list lacks.</summary>
-        public an[] l()
+        public ApplicationRecord[] l()
         {
-            return KeySlots.Select(k => k.Aid).Distinct().Except(Applications).Select(aid => new an(aid)).ToArray();
+            return KeySlots.Select(k => k.Aid).Distinct().Except(Applications).Select(aid => new ApplicationRecord(aid)).ToArray();
         }
 
         /// <summary>Lets go of the card.</summary>

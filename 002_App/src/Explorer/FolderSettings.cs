@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using A;
 using a;
@@ -30,7 +29,7 @@ namespace Explorer
         /// <summary>
         /// The records (applications) of the opened card.
         /// </summary>
-        public List<an> GN = new List<an>();
+        public List<ApplicationRecord> Applications = new List<ApplicationRecord>();
 
         public FolderSettings(string title, int major, int minor)
         {
@@ -39,25 +38,17 @@ namespace Explorer
             this.minor = minor;
         }
 
-        /// <summary>
-        /// What joins a path and a name.
-        /// </summary>
-        public static string G()
-        {
-            return Path.DirectorySeparatorChar.ToString();
-        }
-
-        public void A(HostState state)
+        public void SetLanguage(HostState state)
         {
             language = state;
         }
 
-        public HostState I()
+        public HostState GetLanguage()
         {
             return language;
         }
 
-        public void A(VersionType type)
+        public void SetVersionType(VersionType type)
         {
             versionType = type;
         }
@@ -65,12 +56,12 @@ namespace Explorer
         /// <summary>
         /// Sets the full (true) or short view.
         /// </summary>
-        public void A(bool full)
+        public void SetFullView(bool full)
         {
             fullView = full;
         }
 
-        public bool E()
+        public bool IsFullView()
         {
             return fullView;
         }
@@ -78,7 +69,7 @@ namespace Explorer
         /// <summary>
         /// Sets the folder of the help files.
         /// </summary>
-        public void a(string folder)
+        public void SetHelpFolder(string folder)
         {
             helpFolder = folder;
         }
@@ -86,7 +77,7 @@ namespace Explorer
         /// <summary>
         /// The folder of the help files, ending in a separator.
         /// </summary>
-        public string F()
+        public string GetHelpFolder()
         {
             return helpFolder;
         }
@@ -94,7 +85,7 @@ namespace Explorer
         /// <summary>
         /// Sets the data folder.
         /// </summary>
-        public void B(string folder)
+        public void SetDataFolder(string folder)
         {
             dataFolder = folder;
         }
@@ -102,17 +93,17 @@ namespace Explorer
         /// <summary>
         /// Sets the program's version text.
         /// </summary>
-        public void A(string text)
+        public void SetVersionText(string text)
         {
             version = text;
         }
 
-        public void B(int libraryMajor)
+        public void SetLibraryMajor(int libraryMajor)
         {
             this.libraryMajor = libraryMajor;
         }
 
-        public void b(int libraryMinor)
+        public void SetLibraryMinor(int libraryMinor)
         {
             this.libraryMinor = libraryMinor;
         }
@@ -120,19 +111,19 @@ namespace Explorer
         /// <summary>
         /// Sets the major version of the card's operating system.
         /// </summary>
-        public void A(int cardMajor)
+        public void SetCardMajor(int cardMajor)
         {
             this.cardMajor = cardMajor;
         }
 
-        public void a(int cardMinor)
+        public void SetCardMinor(int cardMinor)
         {
             this.cardMinor = cardMinor;
         }
 
         public override bool ContainsAID(string aid)
         {
-            return GN.Any(r => string.Equals(r.AID, aid, StringComparison.OrdinalIgnoreCase));
+            return Applications.Any(r => string.Equals(r.AID, aid, StringComparison.OrdinalIgnoreCase));
         }
     }
 }

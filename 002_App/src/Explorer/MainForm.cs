@@ -94,15 +94,15 @@ namespace Explorer
                         this.splashForm = this.provider.g();
                     }
                     this.settings = new FolderSettings(this.provider.A(), this.provider.C(), this.provider.c());
-                    this.settings.A(this.provider.D());
-                    this.settings.A(this.provider.b());
-                    this.settings.A(this.provider.E());
+                    this.settings.SetLanguage(this.provider.D());
+                    this.settings.SetVersionType(this.provider.b());
+                    this.settings.SetFullView(this.provider.E());
                     // The language menu appears only when provider.d() has more than one entry.
                     // The check marks follow the saved language.
                     if (this.provider.d().Length > 1)
                     {
                         this.languageMenuItem.Visible = true;
-                        this.russianMenuItem.Checked = this.settings.I() == HostState.Russia;
+                        this.russianMenuItem.Checked = this.settings.GetLanguage() == HostState.Russia;
                         this.englishMenuItem.Checked = !this.russianMenuItem.Checked;
                     }
                 }
@@ -111,20 +111,20 @@ namespace Explorer
                     // Without a provider, fixed defaults are used: language Russia,
                     // VersionType.Type10, and the bool flag false.
                     this.settings = new FolderSettings(Strings.StringTable.GetText20(), 0, 9);
-                    this.settings.A(HostState.Russia);
-                    this.settings.A(VersionType.Type10);
-                    this.settings.A(false);
+                    this.settings.SetLanguage(HostState.Russia);
+                    this.settings.SetVersionType(VersionType.Type10);
+                    this.settings.SetFullView(false);
                 }
                 FileInfo info = new FileInfo(Assembly.GetEntryAssembly().Location);
-                // The folder name is wrapped in FolderSettings.G() on both sides, so callers can
+                // The folder name is wrapped in directory separators on both sides, so callers can
                 // append a file name directly.
-                this.settings.a(info.DirectoryName + FolderSettings.G() + Strings.StringTable.GetText21() + FolderSettings.G());
-                this.settings.B(info.DirectoryName + FolderSettings.G() + Strings.StringTable.GetText22() + FolderSettings.G());
+                this.settings.SetHelpFolder(info.DirectoryName + Path.DirectorySeparatorChar + Strings.StringTable.GetText21() + Path.DirectorySeparatorChar);
+                this.settings.SetDataFolder(info.DirectoryName + Path.DirectorySeparatorChar + Strings.StringTable.GetText22() + Path.DirectorySeparatorChar);
                 // VersionText is this assembly's version. The two calls below store the major and
                 // minor parts of the assembly that defines Document.
-                this.settings.A(this.VersionText);
-                this.settings.B(Assembly.GetAssembly(typeof(Document)).GetName().Version.Major);
-                this.settings.b(Assembly.GetAssembly(typeof(Document)).GetName().Version.Minor);
+                this.settings.SetVersionText(this.VersionText);
+                this.settings.SetLibraryMajor(Assembly.GetAssembly(typeof(Document)).GetName().Version.Major);
+                this.settings.SetLibraryMinor(Assembly.GetAssembly(typeof(Document)).GetName().Version.Minor);
 
                 IProvider provider = this.provider;
                 if (provider != null)
@@ -139,15 +139,15 @@ namespace Explorer
                     }
                     // documentPath is still empty at this point, so export starts disabled.
                     this.exportMenuItem.Enabled = !(this.documentPath == string.Empty);
-                    // The report item is shown only if the file made from settings.F() plus
+                    // The report item is shown only if the file made from settings.GetHelpFolder() plus
                     // provider.B() exists when settings are loaded. OnReportClick checks this
                     // again before opening it.
-                    this.reportMenuItem.Visible = File.Exists(this.settings.F() + this.provider.B());
+                    this.reportMenuItem.Visible = File.Exists(this.settings.GetHelpFolder() + this.provider.B());
                     this.extraFormMenuItem.Visible = this.provider.G() != null;
                     this.optionsMenuItem.Visible = this.provider.F() != null;
                     this.serviceFormMenuItem.Visible = this.provider.H() != null;
                 }
-                this.labels.A(this.settings.I());
+                this.labels.A(this.settings.GetLanguage());
                 this.ApplyLanguage();
             }
             catch (Exception exception)
@@ -269,7 +269,7 @@ namespace Explorer
                 this.reportEditor = null;
                 // A new list is assigned rather than cleared, so a list that was handed out
                 // earlier keeps its contents.
-                this.settings.GN = new System.Collections.Generic.List<an>();
+                this.settings.Applications = new System.Collections.Generic.List<ApplicationRecord>();
                 if (this.document != null)
                 {
                     this.document.I();
@@ -281,7 +281,7 @@ namespace Explorer
                 this.OnStatusChanged(this, StatusChangedArgs.B(Strings.StringTable.GetText26(), this.documentPath));
                 this.documentPath = string.Empty;
                 this.exportMenuItem.Enabled = false;
-                this.settings.A(false);
+                this.settings.SetFullView(false);
                 this.viewModeMenuItem.Visible = false;
             }
         }
@@ -319,7 +319,7 @@ namespace Explorer
                     // Records from the previous document are removed before LoadDocument appends
                     // the new ones with AddRange. Without this, the records would pile up across
                     // opens.
-                    this.settings.GN.Clear();
+                    this.settings.Applications.Clear();
                     this.reportEditor = null;
                     try
                     {
@@ -346,7 +346,7 @@ namespace Explorer
                     // it is null and the view-mode menu stays hidden.
                     this.exportMenuItem.Enabled = this.documentPath != string.Empty;
                     this.viewModeMenuItem.Visible = false;
-                    this.settings.A(false);
+                    this.settings.SetFullView(false);
                     if ((this.document != null) && this.document.H())
                     {
                         this.viewModeMenuItem.Visible = true;
@@ -361,7 +361,7 @@ namespace Explorer
                             this.fullViewMenuItem.Checked = true;
                             this.shortViewMenuItem.Checked = false;
                         }
-                        this.settings.A(this.fullViewMenuItem.Checked);
+                        this.settings.SetFullView(this.fullViewMenuItem.Checked);
                     }
                 }
             }
@@ -412,7 +412,7 @@ namespace Explorer
 
         private void SetLanguage(HostState state)
         {
-            this.settings.A(state);
+            this.settings.SetLanguage(state);
             this.labels.A(state);
             // Plugins are told about the new language before the menus and controls are relabelled
             // in ApplyLanguage.
@@ -579,18 +579,18 @@ namespace Explorer
                 // This runs on the worker thread, so tree and toolbar changes must go through
                 // AddNode and AddToolbarItems, which marshal to the UI thread.
                 this.document = this.workspace.b(this.documentPath);
-                an[] records = this.document.D();
+                ApplicationRecord[] records = this.document.D();
                 if (records != null)
                 {
-                    this.settings.GN.AddRange(records);
+                    this.settings.Applications.AddRange(records);
                 }
                 records = this.document.l();
                 if (records != null)
                 {
-                    this.settings.GN.AddRange(records);
+                    this.settings.Applications.AddRange(records);
                 }
-                this.settings.A(this.document.O());
-                this.settings.a(this.document.o());
+                this.settings.SetCardMajor(this.document.O());
+                this.settings.SetCardMinor(this.document.o());
                 if (this.pluginManager != null)
                 {
                     IPlugin[] plugins = this.pluginManager.GetPlugins();
@@ -701,7 +701,7 @@ namespace Explorer
             {
                 this.treeView.Nodes[Strings.StringTable.GetText17()].Text = this.labels.A(Strings.StringTable.GetText52());
             }
-            W.A(this.labels.a());
+            UICulture.Set(this.labels.a());
             foreach (Control control in this.splitContainer.Panel2.Controls)
             {
                 try
@@ -1402,7 +1402,7 @@ namespace Explorer
 
         private void OnFullViewClick(object sender, EventArgs args)
         {
-            this.settings.A(this.fullViewMenuItem.Checked);
+            this.settings.SetFullView(this.fullViewMenuItem.Checked);
             // Keeps the two view items mutually exclusive. The settings flag holds the full-view
             // state.
             this.shortViewMenuItem.Checked = !this.fullViewMenuItem.Checked;
@@ -1423,11 +1423,11 @@ namespace Explorer
         {
             try
             {
-                if ((this.provider != null) && File.Exists(this.settings.F() + this.provider.B()))
+                if ((this.provider != null) && File.Exists(this.settings.GetHelpFolder() + this.provider.B()))
                 {
                     EditorForm viewer = new EditorForm(this.labels.A(Strings.StringTable.GetText59()), this.labels);
                     viewer.A(new EventHandler<EditorEventArgs>(this.OnPanelChanged));
-                    viewer.a(this.settings.F() + this.provider.B());
+                    viewer.a(this.settings.GetHelpFolder() + this.provider.B());
                     // Clearing the tree selection here, as in OnPluginsClick, lets the root be
                     // selected again later and raise AfterSelect.
                     this.treeView.SelectedNode = null;
@@ -1443,7 +1443,7 @@ namespace Explorer
         private void OnShortViewClick(object sender, EventArgs args)
         {
             // The flag passed is full-view, so a checked short view stores false.
-            this.settings.A(!this.shortViewMenuItem.Checked);
+            this.settings.SetFullView(!this.shortViewMenuItem.Checked);
             this.fullViewMenuItem.Checked = !this.shortViewMenuItem.Checked;
         }
 

@@ -31,7 +31,7 @@ namespace Explorer
             Add(root, "FreeMemory", document.m().ToString());
             Add(root, "TotalMemory", document.M().ToString());
             XmlElement records = doc.CreateElement("Applications");
-            foreach (an record in document.D().Concat(document.l()))
+            foreach (ApplicationRecord record in document.D().Concat(document.l()))
             {
                 Add(records, "Application", string.Empty).SetAttribute("AID", record.AID);
             }

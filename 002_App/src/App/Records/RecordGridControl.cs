@@ -35,7 +35,7 @@ namespace App.Records
         {
             this.InitializeComponent();
             folderSettings = settings;
-            et.A(folderSettings.I());
+            et.A(folderSettings.GetLanguage());
             pluginManager = manager;
             this.LoadItems();
             // Columns are looked up by their Name, which must equal the static name strings read
@@ -215,7 +215,7 @@ namespace App.Records
                 editor.A(openRequested);
                 // The path is made by plain string concatenation, so F() has to end with a
                 // separator for the file to be found; OnSelectionChanged builds the same path.
-                editor.a(folderSettings.F() + entry.B());
+                editor.a(folderSettings.GetHelpFolder() + entry.B());
                 openRequested(this, new Explorer.EditorEventArgs(editor));
             }
         }
@@ -236,7 +236,7 @@ namespace App.Records
             deactivateToolStripButton.Enabled = entry.C();
             // Edit is offered only when the entry's file exists at the moment the selection
             // changes.
-            editToolStripButton.Enabled = System.IO.File.Exists(folderSettings.F() + entry.B());
+            editToolStripButton.Enabled = System.IO.File.Exists(folderSettings.GetHelpFolder() + entry.B());
         }
         protected override void Dispose(bool disposing)
         {
