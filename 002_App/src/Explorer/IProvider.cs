@@ -9,36 +9,36 @@ namespace Explorer
     public interface IProvider
     {
         /// <summary>The title.</summary>
-        string A();
+        string GetTitle();
         /// <summary>The help file's name.</summary>
-        string B();
+        string GetHelpFile();
         /// <summary>Major version.</summary>
-        int C();
+        int GetMajorVersion();
         /// <summary>Minor version.</summary>
-        int c();
+        int GetMinorVersion();
         /// <summary>The language at start.</summary>
-        HostState D();
+        HostState GetDefaultLanguage();
         /// <summary>The languages offered.</summary>
-        HostState[] d();
-        VersionType b();
+        HostState[] GetLanguages();
+        VersionType GetVersionType();
         /// <summary>Whether the full view is the one at start.</summary>
-        bool E();
+        bool IsFullViewAtStart();
         /// <summary>Whether the view mode can be chosen.</summary>
-        bool e();
+        bool CanChooseViewMode();
         /// <summary>Its own splash form, or null.</summary>
-        Form g();
+        Form GetSplashForm();
         /// <summary>Its default panel, or null.</summary>
-        UserControl h();
+        UserControl GetDefaultPanel();
         /// <summary>Its options form, or null.</summary>
-        Form F();
+        Form GetOptionsForm();
         /// <summary>Its extra form, or null.</summary>
-        Form G();
+        Form GetExtraForm();
         /// <summary>Its service form, or null.</summary>
-        Form H();
+        Form GetServiceForm();
         /// <summary>Takes the settings.</summary>
-        void A(FolderSettings settings);
+        void SetSettings(FolderSettings settings);
         /// <summary>Takes the language.</summary>
-        void A(HostState state);
+        void SetLanguage(HostState state);
     }
 
     /// <summary>
@@ -50,27 +50,27 @@ namespace Explorer
         private FolderSettings settings;
         private HostState language;
 
-        public string A() => "Card Explorer";
-        public string B() => "explorer.rtf";
-        public int C() => 1;
-        public int c() => 0;
-        public HostState D() => HostState.Russia;
-        public HostState[] d() => new[] { HostState.Russia, HostState.English };
-        public VersionType b() => VersionType.Type10;
-        public bool E() => true;
-        public bool e() => true;
-        public Form g() => null;
-        public UserControl h() => null;
-        public Form F() => null;
-        public Form G() => null;
-        public Form H() => null;
+        public string GetTitle() => "Card Explorer";
+        public string GetHelpFile() => "explorer.rtf";
+        public int GetMajorVersion() => 1;
+        public int GetMinorVersion() => 0;
+        public HostState GetDefaultLanguage() => HostState.Russia;
+        public HostState[] GetLanguages() => new[] { HostState.Russia, HostState.English };
+        public VersionType GetVersionType() => VersionType.Type10;
+        public bool IsFullViewAtStart() => true;
+        public bool CanChooseViewMode() => true;
+        public Form GetSplashForm() => null;
+        public UserControl GetDefaultPanel() => null;
+        public Form GetOptionsForm() => null;
+        public Form GetExtraForm() => null;
+        public Form GetServiceForm() => null;
 
-        public void A(FolderSettings settings)
+        public void SetSettings(FolderSettings settings)
         {
             this.settings = settings;
         }
 
-        public void A(HostState state)
+        public void SetLanguage(HostState state)
         {
             language = state;
         }

@@ -89,17 +89,17 @@ namespace Explorer
                 this.provider = PluginManager.FindProvider();
                 if (this.provider != null)
                 {
-                    if (this.provider.g() != null)
+                    if (this.provider.GetSplashForm() != null)
                     {
-                        this.splashForm = this.provider.g();
+                        this.splashForm = this.provider.GetSplashForm();
                     }
-                    this.settings = new FolderSettings(this.provider.A(), this.provider.C(), this.provider.c());
-                    this.settings.SetLanguage(this.provider.D());
-                    this.settings.SetVersionType(this.provider.b());
-                    this.settings.SetFullView(this.provider.E());
-                    // The language menu appears only when provider.d() has more than one entry.
+                    this.settings = new FolderSettings(this.provider.GetTitle(), this.provider.GetMajorVersion(), this.provider.GetMinorVersion());
+                    this.settings.SetLanguage(this.provider.GetDefaultLanguage());
+                    this.settings.SetVersionType(this.provider.GetVersionType());
+                    this.settings.SetFullView(this.provider.IsFullViewAtStart());
+                    // The language menu appears only when the provider offers more than one language.
                     // The check marks follow the saved language.
-                    if (this.provider.d().Length > 1)
+                    if (this.provider.GetLanguages().Length > 1)
                     {
                         this.languageMenuItem.Visible = true;
                         this.russianMenuItem.Checked = this.settings.GetLanguage() == HostState.Russia;
@@ -126,26 +126,25 @@ namespace Explorer
                 this.settings.SetLibraryMajor(Assembly.GetAssembly(typeof(Document)).GetName().Version.Major);
                 this.settings.SetLibraryMinor(Assembly.GetAssembly(typeof(Document)).GetName().Version.Minor);
 
-                IProvider provider = this.provider;
-                if (provider != null)
+                if (this.provider != null)
                 {
                     // The provider gets the settings only after the paths and versions above have
                     // been filled in.
-                    provider.A(this.settings);
-                    this.Text = this.provider.A();
-                    if (this.provider.h() != null)
+                    this.provider.SetSettings(this.settings);
+                    this.Text = this.provider.GetTitle();
+                    if (this.provider.GetDefaultPanel() != null)
                     {
-                        this.OnPanelChanged(this, new EditorEventArgs(this.provider.h()));
+                        this.OnPanelChanged(this, new EditorEventArgs(this.provider.GetDefaultPanel()));
                     }
                     // documentPath is still empty at this point, so export starts disabled.
                     this.exportMenuItem.Enabled = !(this.documentPath == string.Empty);
-                    // The report item is shown only if the file made from settings.GetHelpFolder() plus
-                    // provider.B() exists when settings are loaded. OnReportClick checks this
-                    // again before opening it.
-                    this.reportMenuItem.Visible = File.Exists(this.settings.GetHelpFolder() + this.provider.B());
-                    this.extraFormMenuItem.Visible = this.provider.G() != null;
-                    this.optionsMenuItem.Visible = this.provider.F() != null;
-                    this.serviceFormMenuItem.Visible = this.provider.H() != null;
+                    // The report item is shown only if the provider's help file exists in the help
+                    // folder when settings are loaded. OnReportClick checks this again before
+                    // opening it.
+                    this.reportMenuItem.Visible = File.Exists(this.settings.GetHelpFolder() + this.provider.GetHelpFile());
+                    this.extraFormMenuItem.Visible = this.provider.GetExtraForm() != null;
+                    this.optionsMenuItem.Visible = this.provider.GetOptionsForm() != null;
+                    this.serviceFormMenuItem.Visible = this.provider.GetServiceForm() != null;
                 }
                 this.labels.A(this.settings.GetLanguage());
                 this.ApplyLanguage();
@@ -352,9 +351,9 @@ namespace Explorer
                         this.viewModeMenuItem.Visible = true;
                         if (this.provider != null)
                         {
-                            this.viewModeMenuItem.Visible = this.provider.e();
-                            this.fullViewMenuItem.Checked = this.provider.E();
-                            this.shortViewMenuItem.Checked = !this.provider.E();
+                            this.viewModeMenuItem.Visible = this.provider.CanChooseViewMode();
+                            this.fullViewMenuItem.Checked = this.provider.IsFullViewAtStart();
+                            this.shortViewMenuItem.Checked = !this.provider.IsFullViewAtStart();
                         }
                         else
                         {
@@ -431,7 +430,7 @@ namespace Explorer
                 this.englishMenuItem.Checked = false;
             }
             // The provider receives the updated settings each time the language changes.
-            this.provider.A(this.settings);
+            this.provider.SetSettings(this.settings);
             this.ApplyLanguage();
         }
 
@@ -493,7 +492,7 @@ namespace Explorer
                     }
                     else if (this.provider != null)
                     {
-                        this.OnPanelChanged(this, new EditorEventArgs(this.provider.h()));
+                        this.OnPanelChanged(this, new EditorEventArgs(this.provider.GetDefaultPanel()));
                     }
                 }
                 catch (Exception exception)
@@ -539,7 +538,7 @@ namespace Explorer
                     {
                         if (this.provider != null)
                         {
-                            this.OnPanelChanged(this, new EditorEventArgs(this.provider.h()));
+                            this.OnPanelChanged(this, new EditorEventArgs(this.provider.GetDefaultPanel()));
                         }
                     }
                     else
@@ -734,7 +733,7 @@ namespace Explorer
             }
             if (this.provider != null)
             {
-                this.provider.A(this.labels.a());
+                this.provider.SetLanguage(this.labels.a());
             }
         }
 
@@ -744,7 +743,7 @@ namespace Explorer
             {
                 if (this.provider != null)
                 {
-                    System.Windows.Forms.Form form = this.provider.F();
+                    System.Windows.Forms.Form form = this.provider.GetOptionsForm();
                     if (form != null)
                     {
                         form.ShowDialog();
@@ -775,7 +774,7 @@ namespace Explorer
                     }
                     if (this.provider != null)
                     {
-                        this.OnPanelChanged(this, new EditorEventArgs(this.provider.h()));
+                        this.OnPanelChanged(this, new EditorEventArgs(this.provider.GetDefaultPanel()));
                     }
                     else
                     {
@@ -893,7 +892,7 @@ namespace Explorer
                 else
                 {
                     // After the first close, the splash is always replaced by a new SplashForm in
-                    // the current language. A form from provider.g() is only used until the first
+                    // the current language. A form from the provider is only used until the first
                     // CloseSplash.
                     this.splashForm.Close();
                     if (this.labels != null)
@@ -1368,7 +1367,7 @@ namespace Explorer
             {
                 if (this.provider != null)
                 {
-                    System.Windows.Forms.Form form = this.provider.G();
+                    System.Windows.Forms.Form form = this.provider.GetExtraForm();
                     if (form != null)
                     {
                         form.ShowDialog();
@@ -1387,7 +1386,7 @@ namespace Explorer
             {
                 if (this.provider != null)
                 {
-                    System.Windows.Forms.Form form = this.provider.H();
+                    System.Windows.Forms.Form form = this.provider.GetServiceForm();
                     if (form != null)
                     {
                         form.ShowDialog();
@@ -1423,11 +1422,11 @@ namespace Explorer
         {
             try
             {
-                if ((this.provider != null) && File.Exists(this.settings.GetHelpFolder() + this.provider.B()))
+                if ((this.provider != null) && File.Exists(this.settings.GetHelpFolder() + this.provider.GetHelpFile()))
                 {
                     EditorForm viewer = new EditorForm(this.labels.A(Strings.StringTable.GetText59()), this.labels);
                     viewer.A(new EventHandler<EditorEventArgs>(this.OnPanelChanged));
-                    viewer.a(this.settings.GetHelpFolder() + this.provider.B());
+                    viewer.a(this.settings.GetHelpFolder() + this.provider.GetHelpFile());
                     // Clearing the tree selection here, as in OnPluginsClick, lets the root be
                     // selected again later and raise AfterSelect.
                     this.treeView.SelectedNode = null;
