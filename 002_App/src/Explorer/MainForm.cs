@@ -271,7 +271,7 @@ namespace Explorer
                 this.settings.Applications = new System.Collections.Generic.List<ApplicationRecord>();
                 if (this.document != null)
                 {
-                    this.document.I();
+                    this.document.Disconnect();
                     this.document = null;
                 }
                 this.ResetTree();
@@ -346,7 +346,7 @@ namespace Explorer
                     this.exportMenuItem.Enabled = this.documentPath != string.Empty;
                     this.viewModeMenuItem.Visible = false;
                     this.settings.SetFullView(false);
-                    if ((this.document != null) && this.document.H())
+                    if ((this.document != null) && this.document.HasViewModes)
                     {
                         this.viewModeMenuItem.Visible = true;
                         if (this.provider != null)
@@ -400,7 +400,7 @@ namespace Explorer
                 }
                 if (this.document != null)
                 {
-                    this.document.I();
+                    this.document.Disconnect();
                 }
                 this.CloseSplash();
             }
@@ -573,23 +573,23 @@ namespace Explorer
             {
                 if (this.document != null)
                 {
-                    this.document.I();
+                    this.document.Disconnect();
                 }
                 // This runs on the worker thread, so tree and toolbar changes must go through
                 // AddNode and AddToolbarItems, which marshal to the UI thread.
                 this.document = this.workspace.b(this.documentPath);
-                ApplicationRecord[] records = this.document.D();
+                ApplicationRecord[] records = this.document.GetApplications();
                 if (records != null)
                 {
                     this.settings.Applications.AddRange(records);
                 }
-                records = this.document.l();
+                records = this.document.GetKeySlotApplications();
                 if (records != null)
                 {
                     this.settings.Applications.AddRange(records);
                 }
-                this.settings.SetCardMajor(this.document.O());
-                this.settings.SetCardMinor(this.document.o());
+                this.settings.SetCardMajor(this.document.getMajorVersion());
+                this.settings.SetCardMinor(this.document.getMinorVersion());
                 if (this.pluginManager != null)
                 {
                     IPlugin[] plugins = this.pluginManager.GetPlugins();
@@ -642,22 +642,22 @@ namespace Explorer
                     if (this.reportEditor == null)
                     {
                         this.reportEditor = new ReportEditor(Strings.StringTable.GetText27(), new LabelTable(this.labels.a()));
-                        this.reportEditor.A(Strings.StringTable.GetText28(), this.document.e());
-                        this.reportEditor.A(Strings.StringTable.GetText29(), this.document.E());
-                        this.reportEditor.A(Strings.StringTable.GetText30(), this.document.P());
-                        this.reportEditor.A(Strings.StringTable.GetText31(), this.document.N());
-                        // The two extra rows appear only when O() is above 2. For example, O() = 2
-                        // shows four rows plus the row at 574.
-                        if (this.document.O() > 2)
+                        this.reportEditor.A(Strings.StringTable.GetText28(), this.document.ReaderName);
+                        this.reportEditor.A(Strings.StringTable.GetText29(), this.document.ATR);
+                        this.reportEditor.A(Strings.StringTable.GetText30(), this.document.CardName);
+                        this.reportEditor.A(Strings.StringTable.GetText31(), this.document.SerialNumber);
+                        // The two extra rows appear only when the major version is above 2. For
+                        // example, version 2 shows four rows plus the version row.
+                        if (this.document.getMajorVersion() > 2)
                         {
-                            this.reportEditor.A(Strings.StringTable.GetText32(), this.document.m().ToString() + Strings.StringTable.GetText33());
-                            this.reportEditor.A(Strings.StringTable.GetText34(), this.document.M().ToString() + Strings.StringTable.GetText33());
+                            this.reportEditor.A(Strings.StringTable.GetText32(), this.document.FreeMemory.ToString() + Strings.StringTable.GetText33());
+                            this.reportEditor.A(Strings.StringTable.GetText34(), this.document.TotalMemory.ToString() + Strings.StringTable.GetText33());
                         }
-                        if (this.document.A())
+                        if (this.document.HasOsVersion())
                         {
-                            // Joins O() and o() with GetText19, for example 3 and 1 become "3" +
-                            // GetText19 + "1".
-                            this.reportEditor.A(Strings.StringTable.GetText35(), this.document.O().ToString() + Strings.StringTable.GetText19() + this.document.o().ToString());
+                            // Joins the major and minor version with GetText19, for example 3 and 1
+                            // become "3" + GetText19 + "1".
+                            this.reportEditor.A(Strings.StringTable.GetText35(), this.document.getMajorVersion().ToString() + Strings.StringTable.GetText19() + this.document.getMinorVersion().ToString());
                         }
                         else
                         {

@@ -23,15 +23,15 @@ namespace Explorer
         {
             XmlElement root = doc.CreateElement(name);
             doc.AppendChild(root);
-            Add(root, "Reader", document.e());
-            Add(root, "ATR", document.E());
-            Add(root, "Name", document.P());
-            Add(root, "Serial", document.N());
-            Add(root, "Version", document.O() + "." + document.o());
-            Add(root, "FreeMemory", document.m().ToString());
-            Add(root, "TotalMemory", document.M().ToString());
+            Add(root, "Reader", document.ReaderName);
+            Add(root, "ATR", document.ATR);
+            Add(root, "Name", document.CardName);
+            Add(root, "Serial", document.SerialNumber);
+            Add(root, "Version", document.getMajorVersion() + "." + document.getMinorVersion());
+            Add(root, "FreeMemory", document.FreeMemory.ToString());
+            Add(root, "TotalMemory", document.TotalMemory.ToString());
             XmlElement records = doc.CreateElement("Applications");
-            foreach (ApplicationRecord record in document.D().Concat(document.l()))
+            foreach (ApplicationRecord record in document.GetApplications().Concat(document.GetKeySlotApplications()))
             {
                 Add(records, "Application", string.Empty).SetAttribute("AID", record.AID);
             }
