@@ -22,26 +22,18 @@ namespace A
     public class ControlContext : mL
     {
         public ControlContext(HostState state)
-            : base((Languages)(int)state)
+            : base((Languages)state)
         {
         }
 
-        public void A(HostState state)
+        public void SetLanguage(HostState state)
         {
-            Language = (Languages)(int)state;
+            Language = (Languages)state;
         }
 
-        public HostState a()
+        public HostState GetLanguage()
         {
-            return (HostState)(int)Language;
-        }
-
-        /// <summary>
-        /// The text of a label key in the current language.
-        /// </summary>
-        public string A(string key)
-        {
-            return get(key);
+            return (HostState)Language;
         }
     }
 

@@ -9,24 +9,19 @@ namespace Explorer
     /// </summary>
     public class BaseControl : UserControl
     {
-        protected ControlContext et;
+        protected ControlContext context;
 
         public BaseControl(ControlContext context)
         {
-            et = context;
+            this.context = context;
         }
 
         /// <summary>
         /// Re-applies the language.
         /// </summary>
-        public void A(HostState state)
-        {
-            ApplyCulture(state);
-        }
-
         public virtual void ApplyCulture(HostState state)
         {
-            et.A(state);
+            context.SetLanguage(state);
             UICulture.Set(state);
         }
     }

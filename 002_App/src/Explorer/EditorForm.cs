@@ -33,7 +33,7 @@ namespace Explorer
             Controls.Add(text);
             Controls.Add(closeButton);
             Controls.Add(titleLabel);
-            ApplyCulture(context.a());
+            ApplyCulture(context.GetLanguage());
         }
 
         public EditorForm(string title, LabelTable labels)
@@ -44,7 +44,7 @@ namespace Explorer
         /// <summary>
         /// Sets who shows the next panel when this one closes.
         /// </summary>
-        public void A(EventHandler<EditorEventArgs> handler)
+        public void SetPanelHandler(EventHandler<EditorEventArgs> handler)
         {
             panelHandler = handler;
         }
@@ -52,7 +52,7 @@ namespace Explorer
         /// <summary>
         /// Loads the file: rich text by its extension, else plain text.
         /// </summary>
-        public void a(string path)
+        public void LoadFile(string path)
         {
             if (Path.GetExtension(path).Equals(".rtf", StringComparison.OrdinalIgnoreCase))
             {
@@ -68,7 +68,7 @@ namespace Explorer
         {
             base.ApplyCulture(state);
             titleLabel.Text = title;
-            closeButton.Text = et.A("Close");
+            closeButton.Text = context.get("Close");
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Explorer
             this.name = name;
         }
 
-        public string A()
+        public string GetName()
         {
             return name;
         }
@@ -33,11 +33,11 @@ namespace Explorer
     /// </summary>
     public class EditorEventArgs : EventArgs
     {
-        public readonly UserControl ex;
+        public readonly UserControl Control;
 
         public EditorEventArgs(UserControl control)
         {
-            ex = control;
+            Control = control;
         }
     }
 }

@@ -23,18 +23,17 @@ namespace Explorer
         }
 
         /// <summary>The id; empty for an entry that is none.</summary>
-        public string A() => id ?? string.Empty;
-        public string D() => name;
-        public bool C() => enabled;
-        public bool c() => enabled;
+        public string GetId() => id ?? string.Empty;
+        public string GetName() => name;
+        public bool IsEnabled() => enabled;
         /// <summary>The version.</summary>
-        public string b() => version;
+        public string GetVersion() => version;
         /// <summary>The description.</summary>
-        public string a() => description;
+        public string GetDescription() => description;
         /// <summary>The help file's name.</summary>
-        public string B() => helpFile;
+        public string GetHelpFile() => helpFile;
 
-        public void A(bool enabled)
+        public void SetEnabled(bool enabled)
         {
             this.enabled = enabled;
         }

@@ -74,7 +74,7 @@ namespace Explorer
             catch (Exception exception)
             {
                 // Any failure during construction leaves the form usable without plugins.
-                System.Windows.Forms.MessageBox.Show(exception.Message, this.labels.A(Strings.StringTable.GetText18()), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                System.Windows.Forms.MessageBox.Show(exception.Message, this.labels.get(Strings.StringTable.GetText18()), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                 // A null pluginManager makes the handlers that check it skip plugin work.
                 this.pluginManager = null;
             }
@@ -146,7 +146,7 @@ namespace Explorer
                     this.optionsMenuItem.Visible = this.provider.GetOptionsForm() != null;
                     this.serviceFormMenuItem.Visible = this.provider.GetServiceForm() != null;
                 }
-                this.labels.A(this.settings.GetLanguage());
+                this.labels.SetLanguage(this.settings.GetLanguage());
                 this.ApplyLanguage();
             }
             catch (Exception exception)
@@ -291,11 +291,11 @@ namespace Explorer
             {
                 // Runs the extension's refresh on the UI thread, whichever thread raised the
                 // request.
-                this.Invoke(new MethodInvoker(this.toolbarExtension.B));
+                this.Invoke(new MethodInvoker(this.toolbarExtension.RefreshReaders));
             }
             else
             {
-                this.toolbarExtension.B();
+                this.toolbarExtension.RefreshReaders();
             }
         }
 
@@ -310,7 +310,7 @@ namespace Explorer
             {
                 try
                 {
-                    string str = args.A();
+                    string str = args.GetName();
                     this.rootNode.Text = str;
                     this.documentPath = str;
                     this.rootNode.Nodes.Clear();
@@ -370,14 +370,14 @@ namespace Explorer
         {
             // A path returned by the toolbar extension opens a document right away on load.
             // Otherwise the splash is rebuilt in the current language.
-            string path = this.toolbarExtension.a();
+            string path = this.toolbarExtension.SelectStartReader();
             if (path != null)
             {
                 this.OnDocumentOpened(this, new NameChangedArgs(path));
             }
             else if (this.labels != null)
             {
-                this.splashForm = new SplashForm(this.labels.a());
+                this.splashForm = new SplashForm(this.labels.GetLanguage());
             }
             else
             {
@@ -396,7 +396,7 @@ namespace Explorer
                 this.OnStatusChanged(this, StatusChangedArgs.B(Strings.StringTable.GetText26(), string.Empty));
                 if (this.workspace != null)
                 {
-                    this.workspace.b();
+                    this.workspace.Release();
                 }
                 if (this.document != null)
                 {
@@ -412,7 +412,7 @@ namespace Explorer
         private void SetLanguage(HostState state)
         {
             this.settings.SetLanguage(state);
-            this.labels.A(state);
+            this.labels.SetLanguage(state);
             // Plugins are told about the new language before the menus and controls are relabelled
             // in ApplyLanguage.
             if (this.pluginManager != null)
@@ -485,9 +485,9 @@ namespace Explorer
                     // a non-null argument, so the recursion stops after one level.
                     if (args != null)
                     {
-                        if (args.ex != null)
+                        if (args.Control != null)
                         {
-                            this.ShowControl(args.ex);
+                            this.ShowControl(args.Control);
                         }
                     }
                     else if (this.provider != null)
@@ -577,7 +577,7 @@ namespace Explorer
                 }
                 // This runs on the worker thread, so tree and toolbar changes must go through
                 // AddNode and AddToolbarItems, which marshal to the UI thread.
-                this.document = this.workspace.b(this.documentPath);
+                this.document = this.workspace.Open(this.documentPath);
                 ApplicationRecord[] records = this.document.GetApplications();
                 if (records != null)
                 {
@@ -641,32 +641,32 @@ namespace Explorer
                     // null.
                     if (this.reportEditor == null)
                     {
-                        this.reportEditor = new ReportEditor(Strings.StringTable.GetText27(), new LabelTable(this.labels.a()));
-                        this.reportEditor.A(Strings.StringTable.GetText28(), this.document.ReaderName);
-                        this.reportEditor.A(Strings.StringTable.GetText29(), this.document.ATR);
-                        this.reportEditor.A(Strings.StringTable.GetText30(), this.document.CardName);
-                        this.reportEditor.A(Strings.StringTable.GetText31(), this.document.SerialNumber);
+                        this.reportEditor = new ReportEditor(Strings.StringTable.GetText27(), new LabelTable(this.labels.GetLanguage()));
+                        this.reportEditor.AddRow(Strings.StringTable.GetText28(), this.document.ReaderName);
+                        this.reportEditor.AddRow(Strings.StringTable.GetText29(), this.document.ATR);
+                        this.reportEditor.AddRow(Strings.StringTable.GetText30(), this.document.CardName);
+                        this.reportEditor.AddRow(Strings.StringTable.GetText31(), this.document.SerialNumber);
                         // The two extra rows appear only when the major version is above 2. For
                         // example, version 2 shows four rows plus the version row.
                         if (this.document.getMajorVersion() > 2)
                         {
-                            this.reportEditor.A(Strings.StringTable.GetText32(), this.document.FreeMemory.ToString() + Strings.StringTable.GetText33());
-                            this.reportEditor.A(Strings.StringTable.GetText34(), this.document.TotalMemory.ToString() + Strings.StringTable.GetText33());
+                            this.reportEditor.AddRow(Strings.StringTable.GetText32(), this.document.FreeMemory.ToString() + Strings.StringTable.GetText33());
+                            this.reportEditor.AddRow(Strings.StringTable.GetText34(), this.document.TotalMemory.ToString() + Strings.StringTable.GetText33());
                         }
                         if (this.document.HasOsVersion())
                         {
                             // Joins the major and minor version with GetText19, for example 3 and 1
                             // become "3" + GetText19 + "1".
-                            this.reportEditor.A(Strings.StringTable.GetText35(), this.document.getMajorVersion().ToString() + Strings.StringTable.GetText19() + this.document.getMinorVersion().ToString());
+                            this.reportEditor.AddRow(Strings.StringTable.GetText35(), this.document.getMajorVersion().ToString() + Strings.StringTable.GetText19() + this.document.getMinorVersion().ToString());
                         }
                         else
                         {
-                            this.reportEditor.A(Strings.StringTable.GetText35(), Strings.StringTable.GetText36());
+                            this.reportEditor.AddRow(Strings.StringTable.GetText35(), Strings.StringTable.GetText36());
                         }
                     }
                     else
                     {
-                        ((BaseControl)this.reportEditor).A(this.labels.a());
+                        this.reportEditor.ApplyCulture(this.labels.GetLanguage());
                     }
                     this.OnPanelChanged(this, new EditorEventArgs(this.reportEditor));
                 }
@@ -679,28 +679,28 @@ namespace Explorer
 
         private void ApplyLanguage()
         {
-            this.fileMenuItem.Text = this.labels.A(Strings.StringTable.GetText37());
-            this.languageMenuItem.Text = this.labels.A(Strings.StringTable.GetText38());
-            this.russianMenuItem.Text = this.labels.A(Strings.StringTable.GetText39());
-            this.englishMenuItem.Text = this.labels.A(Strings.StringTable.GetText40());
-            this.viewModeMenuItem.Text = this.labels.A(Strings.StringTable.GetText41());
-            this.fullViewMenuItem.Text = this.labels.A(Strings.StringTable.GetText42());
-            this.shortViewMenuItem.Text = this.labels.A(Strings.StringTable.GetText43());
-            this.exportMenuItem.Text = this.labels.A(Strings.StringTable.GetText44());
-            this.exitMenuItem.Text = this.labels.A(Strings.StringTable.GetText45());
-            this.toolsMenuItem.Text = this.labels.A(Strings.StringTable.GetText46());
-            this.optionsMenuItem.Text = this.labels.A(Strings.StringTable.GetText47());
-            this.pluginsMenuItem.Text = this.labels.A(Strings.StringTable.GetText48());
-            this.extraFormMenuItem.Text = this.labels.A(Strings.StringTable.GetText49());
-            this.serviceFormMenuItem.Text = this.labels.A(Strings.StringTable.GetText50());
-            this.saveFileDialog.Title = this.labels.A(Strings.StringTable.GetText51());
+            this.fileMenuItem.Text = this.labels.get(Strings.StringTable.GetText37());
+            this.languageMenuItem.Text = this.labels.get(Strings.StringTable.GetText38());
+            this.russianMenuItem.Text = this.labels.get(Strings.StringTable.GetText39());
+            this.englishMenuItem.Text = this.labels.get(Strings.StringTable.GetText40());
+            this.viewModeMenuItem.Text = this.labels.get(Strings.StringTable.GetText41());
+            this.fullViewMenuItem.Text = this.labels.get(Strings.StringTable.GetText42());
+            this.shortViewMenuItem.Text = this.labels.get(Strings.StringTable.GetText43());
+            this.exportMenuItem.Text = this.labels.get(Strings.StringTable.GetText44());
+            this.exitMenuItem.Text = this.labels.get(Strings.StringTable.GetText45());
+            this.toolsMenuItem.Text = this.labels.get(Strings.StringTable.GetText46());
+            this.optionsMenuItem.Text = this.labels.get(Strings.StringTable.GetText47());
+            this.pluginsMenuItem.Text = this.labels.get(Strings.StringTable.GetText48());
+            this.extraFormMenuItem.Text = this.labels.get(Strings.StringTable.GetText49());
+            this.serviceFormMenuItem.Text = this.labels.get(Strings.StringTable.GetText50());
+            this.saveFileDialog.Title = this.labels.get(Strings.StringTable.GetText51());
             // The root label is reset only while no document is open. Otherwise it keeps the
             // document path.
             if ((this.treeView.Nodes[Strings.StringTable.GetText17()] != null) && (this.documentPath == string.Empty))
             {
-                this.treeView.Nodes[Strings.StringTable.GetText17()].Text = this.labels.A(Strings.StringTable.GetText52());
+                this.treeView.Nodes[Strings.StringTable.GetText17()].Text = this.labels.get(Strings.StringTable.GetText52());
             }
-            UICulture.Set(this.labels.a());
+            UICulture.Set(this.labels.GetLanguage());
             foreach (Control control in this.splitContainer.Panel2.Controls)
             {
                 try
@@ -714,7 +714,7 @@ namespace Explorer
                     {
                         if (type.BaseType == typeof(BaseControl))
                         {
-                            ((BaseControl)control).A(this.labels.a());
+                            ((BaseControl)control).ApplyCulture(this.labels.GetLanguage());
                             break;
                         }
                         type = type.BaseType;
@@ -733,7 +733,7 @@ namespace Explorer
             }
             if (this.provider != null)
             {
-                this.provider.SetLanguage(this.labels.a());
+                this.provider.SetLanguage(this.labels.GetLanguage());
             }
         }
 
@@ -770,7 +770,7 @@ namespace Explorer
                     this.treeView.SelectedNode = null;
                     if (this.labels != null)
                     {
-                        this.rootNode.Text = this.labels.A(Strings.StringTable.GetText52());
+                        this.rootNode.Text = this.labels.get(Strings.StringTable.GetText52());
                     }
                     if (this.provider != null)
                     {
@@ -798,7 +798,7 @@ namespace Explorer
                 {
                     this.recordGrid.Dispose();
                 }
-                this.recordGrid = new RecordGridControl(this.pluginManager, this.settings, new LabelTable(this.labels.a()));
+                this.recordGrid = new RecordGridControl(this.pluginManager, this.settings, new LabelTable(this.labels.GetLanguage()));
                 this.recordGrid.AddOpenRequested(new EventHandler<EditorEventArgs>(this.OnPanelChanged));
                 // Clearing the tree selection lets the root be selected again later and raise
                 // AfterSelect.
@@ -822,7 +822,7 @@ namespace Explorer
                 HostState state = HostState.Russia;
                 if (this.labels != null)
                 {
-                    state = this.labels.a();
+                    state = this.labels.GetLanguage();
                 }
                 // Only a plain SplashForm gets the language status. A provider-supplied splash of
                 // another type is shown as is.
@@ -852,11 +852,11 @@ namespace Explorer
                     XmlNode node = builder.EndInvoke(ar);
                     if (node == null)
                     {
-                        System.Windows.Forms.MessageBox.Show(this.labels.A(Strings.StringTable.GetText53()), this.labels.A(Strings.StringTable.GetText54()), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                        System.Windows.Forms.MessageBox.Show(this.labels.get(Strings.StringTable.GetText53()), this.labels.get(Strings.StringTable.GetText54()), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     }
                     else
                     {
-                        string filename = this.AskFileName(this.labels.A(Strings.StringTable.GetText55()));
+                        string filename = this.AskFileName(this.labels.get(Strings.StringTable.GetText55()));
                         // AskFileName returns an empty string when the dialog is cancelled, and
                         // nothing is written.
                         if (filename != string.Empty)
@@ -865,7 +865,7 @@ namespace Explorer
                             XmlTextWriter writer = new XmlTextWriter(filename, null);
                             node.WriteTo(writer);
                             writer.Close();
-                            System.Windows.Forms.MessageBox.Show(this.labels.A(Strings.StringTable.GetText56()) + Strings.StringTable.GetText57() + filename, this.labels.A(Strings.StringTable.GetText58()), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                            System.Windows.Forms.MessageBox.Show(this.labels.get(Strings.StringTable.GetText56()) + Strings.StringTable.GetText57() + filename, this.labels.get(Strings.StringTable.GetText58()), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         }
                     }
                 }
@@ -897,7 +897,7 @@ namespace Explorer
                     this.splashForm.Close();
                     if (this.labels != null)
                     {
-                        this.splashForm = new SplashForm(this.labels.a());
+                        this.splashForm = new SplashForm(this.labels.GetLanguage());
                     }
                     else
                     {
@@ -915,7 +915,7 @@ namespace Explorer
                 {
                     // A fresh XmlDocument is used for each export.
                     XmlDocument doc = new XmlDocument();
-                    return new XmlExporter(this.document).B(Strings.StringTable.GetText3(), doc);
+                    return new XmlExporter(this.document).Build(Strings.StringTable.GetText3(), doc);
                 }
                 return null;
             }
@@ -1424,9 +1424,9 @@ namespace Explorer
             {
                 if ((this.provider != null) && File.Exists(this.settings.GetHelpFolder() + this.provider.GetHelpFile()))
                 {
-                    EditorForm viewer = new EditorForm(this.labels.A(Strings.StringTable.GetText59()), this.labels);
-                    viewer.A(new EventHandler<EditorEventArgs>(this.OnPanelChanged));
-                    viewer.a(this.settings.GetHelpFolder() + this.provider.GetHelpFile());
+                    EditorForm viewer = new EditorForm(this.labels.get(Strings.StringTable.GetText59()), this.labels);
+                    viewer.SetPanelHandler(new EventHandler<EditorEventArgs>(this.OnPanelChanged));
+                    viewer.LoadFile(this.settings.GetHelpFolder() + this.provider.GetHelpFile());
                     // Clearing the tree selection here, as in OnPluginsClick, lets the root be
                     // selected again later and raise AfterSelect.
                     this.treeView.SelectedNode = null;

@@ -28,25 +28,25 @@ namespace Explorer
             rows.Columns.Add(string.Empty, 360);
             Controls.Add(rows);
             Controls.Add(titleLabel);
-            ApplyCulture(labels.a());
+            ApplyCulture(labels.GetLanguage());
         }
 
         /// <summary>
         /// Adds a row; the label is a key of the label table.
         /// </summary>
-        public void A(string key, string value)
+        public void AddRow(string key, string value)
         {
             keys.Add(key);
-            rows.Items.Add(new ListViewItem(new[] { et.A(key), value }));
+            rows.Items.Add(new ListViewItem(new[] { context.get(key), value }));
         }
 
         public override void ApplyCulture(HostState state)
         {
             base.ApplyCulture(state);
-            titleLabel.Text = et.A(title);
+            titleLabel.Text = context.get(title);
             for (int i = 0; i < keys.Count; i++)
             {
-                rows.Items[i].Text = et.A(keys[i]);
+                rows.Items[i].Text = context.get(keys[i]);
             }
         }
     }

@@ -26,7 +26,7 @@ namespace Explorer
 
         public void SetStatus(HostState state)
         {
-            status.Text = new LabelTable(state).A("Loading...");
+            status.Text = new LabelTable(state).get("Loading...");
         }
     }
 }

@@ -30,13 +30,13 @@ namespace Explorer
             };
             workspace.ReadersChanged += (s, e) => refresh(this, e);
             SelectedIndexChanged += OnSelected;
-            B();
+            RefreshReaders();
         }
 
         /// <summary>
         /// The reader whose card opens at start: the first one holding a card, or null.
         /// </summary>
-        public string a()
+        public string SelectStartReader()
         {
             if (Items.Count == 0)
             {
@@ -52,7 +52,7 @@ namespace Explorer
         /// <summary>
         /// Lists the readers again, keeping the current one selected.
         /// </summary>
-        public void B()
+        public void RefreshReaders()
         {
             listing = true;
             Items.Clear();

@@ -57,7 +57,7 @@ namespace Explorer
         /// <summary>
         /// Opens the card in the reader.
         /// </summary>
-        public Document b(string reader)
+        public Document Open(string reader)
         {
             opened = new Document(reader);
             return opened;
@@ -66,7 +66,7 @@ namespace Explorer
         /// <summary>
         /// Stops watching the readers.
         /// </summary>
-        public void b()
+        public void Release()
         {
             if (watcher != null)
             {

@@ -19,7 +19,7 @@ namespace Explorer
         /// <summary>
         /// Builds the element of the given name in the document and returns it.
         /// </summary>
-        public XmlNode B(string name, XmlDocument doc)
+        public XmlNode Build(string name, XmlDocument doc)
         {
             XmlElement root = doc.CreateElement(name);
             doc.AppendChild(root);

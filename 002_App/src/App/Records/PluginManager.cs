@@ -104,7 +104,7 @@ namespace App.Records
         {
             foreach (PlugInPin plugin in plugins)
             {
-                plugin.setLanguage((Languages)(int)state);
+                plugin.setLanguage((Languages)state);
             }
         }
 
@@ -130,13 +130,13 @@ namespace App.Records
             doc.AppendChild(doc.CreateElement("plugins"));
             foreach (FileEntry entry in entries)
             {
-                PlugInPin plugin = plugins.FirstOrDefault(p => p.ID.ToString() == entry.A());
+                PlugInPin plugin = plugins.FirstOrDefault(p => p.ID.ToString() == entry.GetId());
                 if (plugin != null)
                 {
-                    enabled[plugin.Name] = entry.C();
+                    enabled[plugin.Name] = entry.IsEnabled();
                     XmlElement e = doc.CreateElement("plugin");
                     e.SetAttribute("name", plugin.Name);
-                    e.SetAttribute("enabled", entry.C() ? "true" : "false");
+                    e.SetAttribute("enabled", entry.IsEnabled() ? "true" : "false");
                     doc.DocumentElement.AppendChild(e);
                 }
             }

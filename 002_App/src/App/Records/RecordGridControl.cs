@@ -35,7 +35,7 @@ namespace App.Records
         {
             this.InitializeComponent();
             folderSettings = settings;
-            et.A(folderSettings.GetLanguage());
+            context.SetLanguage(folderSettings.GetLanguage());
             pluginManager = manager;
             this.LoadItems();
             // Columns are looked up by their Name, which must equal the static name strings read
@@ -43,7 +43,7 @@ namespace App.Records
             dataGridView.Columns[NameColumnName].Visible = false;
             dataGridView.Columns[EnabledColumnName].Visible = false;
             dataGridView.Columns[HrefColumnName].Visible = false;
-            this.ApplyCulture(et.a());
+            this.ApplyCulture(context.GetLanguage());
         }
         /// <summary>
         /// Synchronized locks the whole instance so adding and removing handlers do not race on the
@@ -75,7 +75,7 @@ namespace App.Records
                 foreach (Explorer.FileEntry entry in entries)
                 {
                     System.Drawing.Image image = null;
-                    if (entry.C())
+                    if (entry.IsEnabled())
                     {
                         image = imageList.Images[Strings.StringTable.GetText451()];
                     }
@@ -88,13 +88,13 @@ namespace App.Records
                     // changing either order shifts the values into the wrong columns.
                     dataGridView.Rows.Add(new object[]
                     {
-                        entry.D(),
+                        entry.GetName(),
                         image,
-                        entry.c(),
-                        entry.A(),
-                        entry.b(),
-                        entry.a(),
-                        entry.B()
+                        entry.IsEnabled(),
+                        entry.GetId(),
+                        entry.GetVersion(),
+                        entry.GetDescription(),
+                        entry.GetHelpFile()
                     });
                 }
 
@@ -105,18 +105,18 @@ namespace App.Records
         }
         public override void ApplyCulture(A.HostState state)
         {
-            et.A(state);
-            resourcesLabel.Text = et.A(Strings.StringTable.GetText399());
-            nameColumn.HeaderText = et.A(Strings.StringTable.GetText402());
-            imageColumn.HeaderText = et.A(Strings.StringTable.GetText404());
-            enabledColumn.HeaderText = et.A(Strings.StringTable.GetText407());
-            idColumn.HeaderText = et.A(Strings.StringTable.GetText409());
-            issuerColumn.HeaderText = et.A(Strings.StringTable.GetText411());
-            cnColumn.HeaderText = et.A(Strings.StringTable.GetText413());
-            hrefColumn.HeaderText = et.A(Strings.StringTable.GetText414());
-            activateToolStripButton.Text = et.A(Strings.StringTable.GetText417());
-            deactivateToolStripButton.Text = et.A(Strings.StringTable.GetText418());
-            editToolStripButton.Text = et.A(Strings.StringTable.GetText415());
+            context.SetLanguage(state);
+            resourcesLabel.Text = context.get(Strings.StringTable.GetText399());
+            nameColumn.HeaderText = context.get(Strings.StringTable.GetText402());
+            imageColumn.HeaderText = context.get(Strings.StringTable.GetText404());
+            enabledColumn.HeaderText = context.get(Strings.StringTable.GetText407());
+            idColumn.HeaderText = context.get(Strings.StringTable.GetText409());
+            issuerColumn.HeaderText = context.get(Strings.StringTable.GetText411());
+            cnColumn.HeaderText = context.get(Strings.StringTable.GetText413());
+            hrefColumn.HeaderText = context.get(Strings.StringTable.GetText414());
+            activateToolStripButton.Text = context.get(Strings.StringTable.GetText417());
+            deactivateToolStripButton.Text = context.get(Strings.StringTable.GetText418());
+            editToolStripButton.Text = context.get(Strings.StringTable.GetText415());
             // Reloading here refreshes the rows after the culture change, so the grid is filled
             // again on every call.
             this.LoadItems();
@@ -154,7 +154,7 @@ namespace App.Records
             // GetSelectedEntry returns default(FileEntry) when nothing matches, and this check is
             // the only guard against acting on that empty result; the same check is used in
             // OnEditClick and OnSelectionChanged.
-            if (selected.A() == string.Empty)
+            if (selected.GetId() == string.Empty)
             {
                 return;
             }
@@ -167,9 +167,9 @@ namespace App.Records
             // Ids are treated as unique: only the first entry whose id matches is changed.
             for (i = 0; (i < all.Length); i++)
             {
-                if (selected.A() == all[i].A())
+                if (selected.GetId() == all[i].GetId())
                 {
-                    all[i].A(enabled);
+                    all[i].SetEnabled(enabled);
                     break;
                 }
             }
@@ -192,7 +192,7 @@ namespace App.Records
             string id = (string)dataGridView.SelectedRows[0].Cells[IdColumnName].Value;
             foreach (Explorer.FileEntry entry in entries)
             {
-                if (entry.A() == id)
+                if (entry.GetId() == id)
                 {
                     return entry;
                 }
@@ -203,7 +203,7 @@ namespace App.Records
         private void OnEditClick(object sender, System.EventArgs args)
         {
             Explorer.FileEntry entry = this.GetSelectedEntry();
-            if (entry.A() == string.Empty)
+            if (entry.GetId() == string.Empty)
             {
                 return;
             }
@@ -211,11 +211,11 @@ namespace App.Records
             // No editor is created unless at least one handler is subscribed.
             if (openRequested != null)
             {
-                Explorer.EditorForm editor = new Explorer.EditorForm(entry.A() + Strings.StringTable.GetText453(), this, et);
-                editor.A(openRequested);
-                // The path is made by plain string concatenation, so F() has to end with a
-                // separator for the file to be found; OnSelectionChanged builds the same path.
-                editor.a(folderSettings.GetHelpFolder() + entry.B());
+                Explorer.EditorForm editor = new Explorer.EditorForm(entry.GetId() + Strings.StringTable.GetText453(), this, context);
+                editor.SetPanelHandler(openRequested);
+                // The path is made by plain string concatenation, so the help folder has to end
+                // with a separator for the file to be found; OnSelectionChanged builds the same path.
+                editor.LoadFile(folderSettings.GetHelpFolder() + entry.GetHelpFile());
                 openRequested(this, new Explorer.EditorEventArgs(editor));
             }
         }
@@ -227,16 +227,16 @@ namespace App.Records
             deactivateToolStripButton.Enabled = false;
             editToolStripButton.Enabled = false;
             Explorer.FileEntry entry = this.GetSelectedEntry();
-            if (entry.A() == string.Empty)
+            if (entry.GetId() == string.Empty)
             {
                 return;
             }
 
-            activateToolStripButton.Enabled = !entry.C();
-            deactivateToolStripButton.Enabled = entry.C();
+            activateToolStripButton.Enabled = !entry.IsEnabled();
+            deactivateToolStripButton.Enabled = entry.IsEnabled();
             // Edit is offered only when the entry's file exists at the moment the selection
             // changes.
-            editToolStripButton.Enabled = System.IO.File.Exists(folderSettings.GetHelpFolder() + entry.B());
+            editToolStripButton.Enabled = System.IO.File.Exists(folderSettings.GetHelpFolder() + entry.GetHelpFile());
         }
         protected override void Dispose(bool disposing)
         {
