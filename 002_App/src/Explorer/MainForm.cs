@@ -137,7 +137,7 @@ namespace Explorer
                         this.OnPanelChanged(this, new EditorEventArgs(this.provider.GetDefaultPanel()));
                     }
                     // documentPath is still empty at this point, so export starts disabled.
-                    this.exportMenuItem.Enabled = !(this.documentPath == string.Empty);
+                    this.exportMenuItem.Enabled = this.documentPath != string.Empty;
                     // The report item is shown only if the provider's help file exists in the help
                     // folder when settings are loaded. OnReportClick checks this again before
                     // opening it.
@@ -173,17 +173,17 @@ namespace Explorer
                     StatusCode code = args.Fh;
                     if (code == (StatusCode)20)
                     {
-                        string str = args.FI.Get(Strings.StringTable.GetText24());
-                        string str2 = args.FI.Get(Strings.StringTable.GetText25());
+                        string pluginName = args.FI.Get(Strings.StringTable.GetText24());
+                        string childName = args.FI.Get(Strings.StringTable.GetText25());
                         // The node is reinserted at the index it was removed from, so the tree
                         // order does not change. If plugin.A returns false, the plugin's inactive
                         // node plugin.g() takes its place; without a plugin the node is put back.
-                        if (this.rootNode.Nodes.IndexOfKey(str) >= 0)
+                        if (this.rootNode.Nodes.IndexOfKey(pluginName) >= 0)
                         {
-                            int index = this.rootNode.Nodes.IndexOfKey(str);
+                            int index = this.rootNode.Nodes.IndexOfKey(pluginName);
                             TreeNode removed = this.rootNode.Nodes[index];
                             this.rootNode.Nodes.RemoveAt(index);
-                            IPlugin plugin = this.pluginManager.FindPlugin(str);
+                            IPlugin plugin = this.pluginManager.FindPlugin(pluginName);
                             if ((plugin != null) && plugin.A(this.document, this.settings))
                             {
                                 this.rootNode.Nodes.Insert(index, plugin.H());
@@ -192,15 +192,15 @@ namespace Explorer
                             {
                                 this.rootNode.Nodes.Insert(index, plugin != null ? plugin.g() : removed);
                             }
-                            this.treeView.SelectedNode = this.rootNode.Nodes[str];
-                            if (this.rootNode.Nodes[str].Nodes[str2] != null)
+                            this.treeView.SelectedNode = this.rootNode.Nodes[pluginName];
+                            if (this.rootNode.Nodes[pluginName].Nodes[childName] != null)
                             {
-                                this.treeView.SelectedNode = this.rootNode.Nodes[str].Nodes[str2];
+                                this.treeView.SelectedNode = this.rootNode.Nodes[pluginName].Nodes[childName];
                             }
                             this.treeView.SelectedNode.Expand();
                         }
                     }
-                    else if (code == (StatusCode)21)
+                    else if (code == StatusCode.PluginsChanged)
                     {
                         // Every branch removes and inserts at the same position, so the node count
                         // stays the same and the index i stays valid.
@@ -310,9 +310,9 @@ namespace Explorer
             {
                 try
                 {
-                    string str = args.GetName();
-                    this.rootNode.Text = str;
-                    this.documentPath = str;
+                    string reader = args.GetName();
+                    this.rootNode.Text = reader;
+                    this.documentPath = reader;
                     this.rootNode.Nodes.Clear();
                     this.treeView.SelectedNode = null;
                     // Records from the previous document are removed before LoadDocument appends
@@ -515,12 +515,11 @@ namespace Explorer
                 }
                 else
                 {
-                    UserControl target = control;
                     // Setting Parent adds the control to Panel2, and Dock Fill makes it fill the
                     // area left by the tree.
-                    target.Parent = this.splitContainer.Panel2;
-                    target.Dock = DockStyle.Fill;
-                    target.Focus();
+                    control.Parent = this.splitContainer.Panel2;
+                    control.Dock = DockStyle.Fill;
+                    control.Focus();
                 }
             }
         }
