@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The host's jobs, each started from the menu or tree as a user starts it.
+    /// What the host does, each started from the menu or tree as a user starts it.
     /// </summary>
     public class HostTests : Host
     {

@@ -14,7 +14,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The plug-in's jobs in the started program: the certificate view, requests and
+    /// What the plug-in does in the started program: the certificate view, requests and
     /// certificates made with the card's keys.
     /// </summary>
     public class PluginTests : Host
