@@ -557,7 +557,7 @@ namespace libPersonal
                 // The key is addressed in the confidentiality template (B8) when Decrypt is set,
                 // otherwise in the signature template (B6). A card with major version 4 never gets
                 // the algorithm ID flag.
-                r = myCard.MSESet(0x0A, keyinfo.IdByte, 0x84, (byte)0x41, (byte)(keyinfo.Decrypt ? 0xb8 : 0xb6), myCard.getMajorVersion() != 4 && keyinfo.setMSEAlgoID ? true : false);
+                r = myCard.MSESet(0x0A, keyinfo.IdByte, 0x84, 0x41, (byte)(keyinfo.Decrypt ? 0xb8 : 0xb6), myCard.getMajorVersion() != 4 && keyinfo.setMSEAlgoID);
                 if (!r.Success)
                 {
                     throw new Exception("Fehler beim Setzen des Keys ! " + r.SW.ToString("X2"));
@@ -608,7 +608,7 @@ namespace libPersonal
                     throw new Exception("Fehler beim Selektieren des Requests !");
                 }
 
-                r = myCard.MSESet(0x0A, keyinfo.IdByte, 0x84, (byte)0x41, (byte)(keyinfo.Decrypt ? 0xb8 : 0xb6), myCard.getMajorVersion() != 4 && keyinfo.setMSEAlgoID ? true : false);
+                r = myCard.MSESet(0x0A, keyinfo.IdByte, 0x84, 0x41, (byte)(keyinfo.Decrypt ? 0xb8 : 0xb6), myCard.getMajorVersion() != 4 && keyinfo.setMSEAlgoID);
                 if (!r.Success)
                 {
                     throw new Exception("Fehler beim Setzen des Keys !");
